@@ -55,7 +55,7 @@ public static class MainScene
         }
     }
 
-    // Adds a component with its [SerializeField] fields: name, value, ...
+    // Adds a component, setting [SerializeField] fields: name, value, ...
     static T Add<T>(GameObject gameObject, params object[] fields) where T : Component, new()
     {
         T component = gameObject.AddComponent<T>();

@@ -80,19 +80,19 @@ public class JobsTest
     [Fact]
     public void Colliders()
     {
-        Play(".");
-        Assert.True(fall.enabled);
         Play(Settle + "d");
         Assert.True(run.enabled && !fall.enabled);
         Play(".");
         Assert.True(idle.enabled && !run.enabled);
+        Play("j.");
+        Assert.True(fall.enabled && !idle.enabled);
     }
 
     [Fact]
     public void RestartButton()
     {
         Play(Settle);
-        Assert.Equal(-6, button.position.x - cam.position.x, 0.001f);
+        Assert.Equal("(-6.00, 4.33, 1.00)", button.localPosition.ToString());
         Play("c");
         Assert.Equal(3, player.transform.position.y, 0.01f);
     }

@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine, which can't be had here: what src/cs calls, and a frame for the host.
+// A plain stand-in for the Unity engine (not Unity): what src/cs calls, and a frame for the host.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -57,7 +57,7 @@ public static class Random
 
     // Uniform over the unit disc.
     public static Vector2 insideUnitCircle => Polar(MathF.Sqrt(random.NextSingle()), 2 * MathF.PI * random.NextSingle());
-    static Vector2 Polar(float radius, float angle) => new(radius * MathF.Cos(angle), radius * MathF.Sin(angle));
+    static Vector2 Polar(float radius, float angle) => new Vector2(MathF.Cos(angle), MathF.Sin(angle)) * radius;
 }
 
 public static class Time
@@ -200,7 +200,7 @@ public class SpriteRenderer : Component
 
 public class Animator : Component
 {
-    // No controller: the host sets the state.
+    // The host sets the state.
     public string state = "";
     public Dictionary<string, object> parameters = [];
     public bool GetBool(string name) => parameters.GetValueOrDefault(name) is true;
