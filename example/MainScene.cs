@@ -26,7 +26,6 @@ public static class MainScene
         Application.LoadLevel("MainScene");
     }
 
-    // a, d: Horizontal -1, +1; j: Space; f: F; c: click restart.
     public static void Play(string keys)
     {
         foreach (char key in keys)
@@ -55,7 +54,7 @@ public static class MainScene
         }
     }
 
-    // Adds a component, setting [SerializeField] fields: name, value, ...
+    // Adds a component; [SerializeField] fields: name, value, ...
     static T Add<T>(GameObject gameObject, params object[] fields) where T : Component, new()
     {
         T component = gameObject.AddComponent<T>();
@@ -79,7 +78,6 @@ public static class MainScene
         fall = Add<Collider2D>(body);
         sprite = Add<SpriteRenderer>(look);
         anim = Add<Animator>(look);
-        Add<Collider2D>(check);
         groundCheck = Add<GroundCol>(check);
         floor = Add<Collider2D>(new GameObject { tag = "Ground" });
         cam = camera.transform;
@@ -88,7 +86,6 @@ public static class MainScene
         CameraShake shake = Add<CameraShake>(camera, "shakeRadius", 0.5f, "shakeDuration", 0.1f, "shakeSmoothness", 0.05f);
         Add<PlayerController>(body, "idleCollider", idle, "runCollider", run, "fallCollider", fall, "cam", shake, "jumpForce", 300f).timeForCamShake = 0.25f;
         Add<CameraCtrl>(holder, "target", body.transform, "camOffset", new Vector3(0, 1, -10), "followTime", 0.3f);
-        Add<Collider2D>(restart);
         Add<RestartButton>(restart, "offset", new Vector2(40, -40));
     }
 }

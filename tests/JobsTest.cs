@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 using static MainScene;
 
@@ -33,7 +34,7 @@ public class JobsTest
         Play(Settle);
         groundCheck.gameObject.SendMessage("OnTriggerExit2D", idle);
         Assert.True(groundCheck.IsGrounded);
-        Play("j");
+        Play("j.");
         Assert.False(groundCheck.IsGrounded);
     }
 
@@ -48,19 +49,25 @@ public class JobsTest
     [Fact]
     public void Jump()
     {
-        Play(Settle + "j" + Settle[..10] + "j");
+        Play(Settle);
+        // Space in a frame with no physics step.
+        Input.keysDown = [KeyCode.Space];
+        player.gameObject.SendMessage("Update");
+        Play(Settle[..10] + "j.");
         Assert.InRange(player.velocity.y, 3, 4);
-        Play(Settle + Settle + "fj");
+        Play(Settle + Settle + "fj.");
         Assert.Equal(0, player.velocity.y);
         anim.state = "Base.MC_JUMP_Landing";
-        Play("fj");
+        Play("fj.");
         Assert.Equal(0, player.velocity.y);
     }
 
     [Fact]
     public void BoOnlyWhenStill()
     {
-        Play(Settle + "fdf");
+        Play(Settle + "f");
+        player.velocity.x = 15;
+        Play(".f.");
         Assert.True(anim.GetBool("IsBoEquipped"));
     }
 
@@ -84,7 +91,7 @@ public class JobsTest
         Assert.True(run.enabled && !fall.enabled);
         Play(".");
         Assert.True(idle.enabled && !run.enabled);
-        Play("j.");
+        Play("j..");
         Assert.True(fall.enabled && !idle.enabled);
     }
 

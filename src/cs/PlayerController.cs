@@ -19,6 +19,8 @@ public class PlayerController : MonoBehaviour
     private bool isFalling;
     private bool isJumping;
     private bool inAir;
+    private bool jumpPressed;
+    private bool boPressed;
 
     [SerializeField] private float jumpForce = 11;
     public float timeForCamShake;
@@ -50,6 +52,9 @@ public class PlayerController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        //키 입력은 다음 FixedUpdate까지 남긴다
+        jumpPressed |= Input.GetKeyDown(KeyCode.Space);
+        boPressed |= Input.GetKeyDown(KeyCode.F);
     }
     private void FixedUpdate()
     {
@@ -68,7 +73,7 @@ public class PlayerController : MonoBehaviour
             groundCheck.transform.localScale = new Vector3(-1, 1, 1);
         }
 
-        if (Input.GetKeyDown(KeyCode.F))
+        if (boPressed)
         {
             if (Mathf.Abs(rb.velocity.x) < minSpeedLimit)
             {
@@ -80,7 +85,7 @@ public class PlayerController : MonoBehaviour
 
         anim.SetFloat("Speed", velocityX);
 
-        if (Input.GetKeyDown(KeyCode.Space) && groundCheck.IsGrounded && !isBoEquipped)
+        if (jumpPressed && groundCheck.IsGrounded && !isBoEquipped)
         {
             if (!anim.GetCurrentAnimatorStateInfo(0).IsName("Base.MC_JUMP_Landing"))
             {
@@ -88,6 +93,7 @@ public class PlayerController : MonoBehaviour
                 isJumping = true;
             }
         }
+        jumpPressed = boPressed = false;
 
         if (!groundCheck.IsGrounded)
         {

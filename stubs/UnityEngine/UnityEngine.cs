@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine (not Unity): what src/cs calls, and a frame for the host.
+// A plain stand-in for the Unity engine: what src/cs calls, and a frame for the host.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -55,7 +55,6 @@ public static class Random
 {
     static System.Random random = new();
 
-    // Uniform over the unit disc.
     public static Vector2 insideUnitCircle => Polar(MathF.Sqrt(random.NextSingle()), 2 * MathF.PI * random.NextSingle());
     static Vector2 Polar(float radius, float angle) => new Vector2(MathF.Cos(angle), MathF.Sin(angle)) * radius;
 }
@@ -71,7 +70,6 @@ public enum KeyCode
     F
 }
 
-// Set by the host each frame.
 public static class Input
 {
     public static Dictionary<string, float> axes = [];
@@ -82,7 +80,6 @@ public static class Input
 
 public static class Application
 {
-    // The host builds each scene and runs each frame.
     public static Dictionary<string, Action> scenes = [];
     public static List<GameObject> objects = [];
     public static List<IEnumerator> coroutines = [];
@@ -96,7 +93,6 @@ public static class Application
         objects.ForEach(o => o.SendMessage("Start"));
     }
 
-    // FixedUpdate, physics, Update, coroutines.
     public static void Frame()
     {
         objects.ForEach(o => o.SendMessage("FixedUpdate"));
@@ -134,7 +130,7 @@ public class GameObject
     {
         foreach (Component component in components)
         {
-            MethodInfo method = component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            MethodInfo method = component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.NonPublic);
             method?.Invoke(component, method.GetParameters().Length == 0 ? null : [value]);
         }
     }
@@ -147,11 +143,7 @@ public class Component
     public T GetComponent<T>() => gameObject.components.OfType<T>().FirstOrDefault();
     public T GetComponentInParent<T>() where T : class => GetComponent<T>() ?? transform.parent?.GetComponentInParent<T>();
 
-    // Depth-first.
-    public T GetComponentInChildren<T>() where T : class
-    {
-        return transform.children.Aggregate(GetComponent<T>(), (found, child) => found ?? child.GetComponentInChildren<T>());
-    }
+    public T GetComponentInChildren<T>() where T : class => transform.children.Aggregate(GetComponent<T>(), (found, child) => found ?? child.GetComponentInChildren<T>());
 }
 
 public class Transform : Component
@@ -200,7 +192,6 @@ public class SpriteRenderer : Component
 
 public class Animator : Component
 {
-    // The host sets the state.
     public string state = "";
     public Dictionary<string, object> parameters = [];
     public bool GetBool(string name) => parameters.GetValueOrDefault(name) is true;
