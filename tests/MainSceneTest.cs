@@ -3,11 +3,11 @@ using Xunit;
 using static MainScene;
 
 // One class: the engine is static.
-public class JobsTest
+public class MainSceneTest
 {
     static string Settle = new('.', 30);
 
-    public JobsTest() => Load();
+    public MainSceneTest() => Load();
 
     [Fact]
     public void CameraFollows()
